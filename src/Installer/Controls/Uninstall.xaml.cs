@@ -1,0 +1,42 @@
+using Installer.Models;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Installer.Controls
+{
+    /// <summary>
+    /// Interaction logic for Uninstall.xaml
+    /// </summary>
+    public partial class Uninstall : UserControl
+    {
+        public Uninstall(MainViewModel model)
+        {
+            InitializeComponent();
+            DataContext = model;
+            model.Title = "Удаление GARVEBEX Installer";
+            Loaded += InstallShield_Loaded;
+        }
+
+        /// <summary>
+        /// The constructor chain passes null, which fails at the model.Title assignment.
+        /// </summary>
+        public Uninstall() : this(null)
+        {
+        }
+
+        void InstallShield_Loaded(object sender, RoutedEventArgs e)
+        {
+        }        
+
+        /// <summary>
+        /// The Удалить button calls the model's uninstall directly; this page has no back or next
+        /// navigation.
+        /// </summary>
+        private void _next(object sender, RoutedEventArgs e)
+        {
+            var m = DataContext as MainViewModel;
+            m.UninstallExecute();
+
+        }
+    }
+}
