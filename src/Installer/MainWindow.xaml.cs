@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Installer.Windows;
+using Installer.Models;
 
 namespace Installer
 {
@@ -11,11 +12,11 @@ namespace Installer
     /// </summary>
     public partial class MainWindow : Window
     {
-        MainViewModel1 viewModel;
+        MainViewModel viewModel;
         public MainWindow(BootstrapperApplication bootstrapper)
         {
             InitializeComponent();
-            viewModel = new MainViewModel1(bootstrapper);
+            viewModel = new MainViewModel(bootstrapper);
             this.DataContext = viewModel; 
         }
 
