@@ -7,6 +7,8 @@ using System.Diagnostics;
 using System.Security.Principal;
 using System.Windows.Forms;
 
+[assembly: BootstrapperApplication(typeof(Installer.BootstrapperManager))]
+
 namespace Installer
 {
     class BootstrapperManager : BootstrapperApplication
