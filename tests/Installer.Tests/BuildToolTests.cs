@@ -9,7 +9,7 @@ namespace Installer.Tests
 {
     public class BuildToolTests
     {
-        static string RunTool(string folder, string answer)
+        static void RunTool(string folder, string answer)
         {
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Installer.exe") + "\"");
             psi.WorkingDirectory = folder;
@@ -24,7 +24,6 @@ namespace Installer.Tests
                 tool.WaitForExit();
                 Assert.Equal(0, tool.ExitCode);
                 Assert.Contains("Press enter key for exit", output);
-                return output;
             }
         }
 
