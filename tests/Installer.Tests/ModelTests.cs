@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Threading;
 using Burn;
 using Garvebex.API;
 using Installer.Models;
@@ -41,6 +44,13 @@ namespace Installer.Tests
             Assert.True(absent.InstallEnabled);
             Assert.False(absent.UninstallEnabled);
             Assert.Equal("Установка GARVEBEX на ваш компьютер", absent.StatusText);
+
+            absent.InstallPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            absent.InstallAExecute();
+            Assert.True(SpinWait.SpinUntil(() => !absent.IsBusy, 60000));
+            Assert.True(absent.InstallEnabled);
+            Assert.StartsWith("Ошибка загрузки", absent.StatusText);
+            Directory.Delete(absent.InstallPath, true);
 
             MainViewModel present = Detected(PackageState.Present);
             Assert.True(present.UninstallEnabled);

@@ -201,7 +201,7 @@ namespace Installer.Models
             Install(() => Path.Combine(Directory.CreateDirectory(InstallPath).FullName, "web.zip"));
         }
 
-        private void Install(Func<string> fileName)
+        private async void Install(Func<string> fileName)
         {
             IsBusy = true;
             InstallEnabled = false;
@@ -210,7 +210,17 @@ namespace Installer.Models
             if (target != null)
             {
                 System.Net.WebClient client = new System.Net.WebClient();
-                client.DownloadFile("http://downloads.example/web.zip", target);
+                try
+                {
+                    await client.DownloadFileTaskAsync("https://downloads.example/web.zip", target);
+                }
+                catch (System.Net.WebException ex)
+                {
+                    IsBusy = false;
+                    InstallEnabled = true;
+                    StatusText = "Ошибка загрузки: " + ex.Message;
+                    return;
+                }
             }
 
 
@@ -251,7 +261,7 @@ namespace Installer.Models
                 }
                 else if (e.State == PackageState.Present)
                 {
-                    installEnabled = true;
+                    InstallEnabled = true;
                     UninstallEnabled = true;               
                     StatusText = "Удаление GARVEBEX";
                 }
