@@ -17,7 +17,7 @@ namespace Installer
 
         protected override void Run()
         {
-            if (IsAdmin() == false) RestartAsAdmin();
+            if (IsAdmin() == false && RestartAsAdmin()) return;
 
             this.Engine.Log(LogLevel.Verbose, "Launching installer");
             BootstrapperDispatcher = Dispatcher.CurrentDispatcher;
@@ -36,7 +36,7 @@ namespace Installer
             this.Engine.Quit(0);
         }
 
-        private void RestartAsAdmin()
+        private bool RestartAsAdmin()
         {
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.UseShellExecute = true;
@@ -47,10 +47,12 @@ namespace Installer
             {
                 Process proc = Process.Start(psi);
                 this.Engine.Quit(0);
+                return true;
             }
             catch (Exception)
             {
             }
+            return false;
         }
 
         public static bool IsAdmin()
