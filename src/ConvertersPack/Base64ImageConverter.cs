@@ -14,12 +14,19 @@ namespace ConvertersPack
             if (source == null)
                 return null;
 
-            var img = new BitmapImage();
-            img.BeginInit();
-            img.StreamSource = new System.IO.MemoryStream(System.Convert.FromBase64String(source));
-            img.EndInit();
+            try
+            {
+                var img = new BitmapImage();
+                img.BeginInit();
+                img.StreamSource = new System.IO.MemoryStream(System.Convert.FromBase64String(source));
+                img.EndInit();
 
-            return img;
+                return img;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
