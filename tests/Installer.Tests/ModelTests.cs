@@ -45,11 +45,15 @@ namespace Installer.Tests
             Assert.False(absent.UninstallEnabled);
             Assert.Equal("Установка GARVEBEX на ваш компьютер", absent.StatusText);
 
+            absent.InstallPath = "";
+            absent.InstallAExecute();
+            Assert.StartsWith("Ошибка установки", absent.StatusText);
+
             absent.InstallPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             absent.InstallAExecute();
             Assert.True(SpinWait.SpinUntil(() => !absent.IsBusy, 60000));
             Assert.True(absent.InstallEnabled);
-            Assert.StartsWith("Ошибка загрузки", absent.StatusText);
+            Assert.StartsWith("Ошибка установки", absent.StatusText);
             Directory.Delete(absent.InstallPath, true);
 
             MainViewModel present = Detected(PackageState.Present);

@@ -206,21 +206,21 @@ namespace Installer.Models
             IsBusy = true;
             InstallEnabled = false;
 
-            string target = fileName();
-            if (target != null)
+            try
             {
-                System.Net.WebClient client = new System.Net.WebClient();
-                try
+                string target = fileName();
+                if (target != null)
                 {
+                    System.Net.WebClient client = new System.Net.WebClient();
                     await client.DownloadFileTaskAsync("https://downloads.example/web.zip", target);
                 }
-                catch (System.Net.WebException ex)
-                {
-                    IsBusy = false;
-                    InstallEnabled = true;
-                    StatusText = "Ошибка загрузки: " + ex.Message;
-                    return;
-                }
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+                InstallEnabled = true;
+                StatusText = "Ошибка установки: " + ex.Message;
+                return;
             }
 
 
@@ -247,7 +247,7 @@ namespace Installer.Models
             IsBusy = false;
             InstallEnabled = false;
             UninstallEnabled = false;
-            StatusText = "Операция завершена";
+            StatusText = e.Status >= 0 ? "Операция завершена" : "Ошибка: 0x" + e.Status.ToString("X8");
         }
 
         private void OnDetectPackageComplete(object sender, DetectPackageCompleteEventArgs e)
