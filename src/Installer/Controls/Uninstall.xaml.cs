@@ -14,7 +14,7 @@ namespace Installer.Controls
             InitializeComponent();
             DataContext = model;
             model.Title = "Удаление GARVEBEX Installer";
-            Loaded += InstallShield_Loaded;
+            Loaded += Uninstall_Loaded;
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace Installer.Controls
         {
         }
 
-        void InstallShield_Loaded(object sender, RoutedEventArgs e)
+        void Uninstall_Loaded(object sender, RoutedEventArgs e)
         {
         }        
 
@@ -32,7 +32,7 @@ namespace Installer.Controls
         /// The Удалить button calls the model's uninstall directly; this page has no back or next
         /// navigation.
         /// </summary>
-        private void _next(object sender, RoutedEventArgs e)
+        private void _uninstall(object sender, RoutedEventArgs e)
         {
             var m = DataContext as MainViewModel;
             m.UninstallExecute();
