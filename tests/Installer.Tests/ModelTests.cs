@@ -46,11 +46,11 @@ namespace Installer.Tests
             Assert.Equal("Установка GARVEBEX на ваш компьютер", absent.StatusText);
 
             absent.InstallPath = "";
-            absent.InstallAExecute();
+            absent.InstallToPathExecute();
             Assert.StartsWith("Ошибка установки", absent.StatusText);
 
             absent.InstallPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            absent.InstallAExecute();
+            absent.InstallToPathExecute();
             Assert.True(SpinWait.SpinUntil(() => !absent.IsBusy, 60000));
             Assert.True(absent.InstallEnabled);
             Assert.StartsWith("Ошибка установки", absent.StatusText);

@@ -36,7 +36,7 @@ namespace Installer.Controls
         private void _install(object sender, RoutedEventArgs e)
         {
             var m = DataContext as MainViewModel;
-            m.InstallAExecute();
+            m.InstallToPathExecute();
 
         }
 

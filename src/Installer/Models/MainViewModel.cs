@@ -17,7 +17,7 @@ namespace Installer.Models
 
         private bool installEnabled;
         private bool uninstallEnabled;
-        private bool isThinking;
+        private bool isBusy;
 
         protected void OnPropertyChanged(string propertyName)
         {
@@ -93,10 +93,10 @@ namespace Installer.Models
 
         public bool IsBusy
         {
-            get { return isThinking; }
+            get { return isBusy; }
             set
             {
-                isThinking = value;
+                isBusy = value;
                 OnPropertyChanged("IsBusy");
             }
         }
@@ -196,7 +196,7 @@ namespace Installer.Models
         /// <summary>
         /// The wizard's install: web.zip goes into InstallPath, created when missing.
         /// </summary>
-        public void InstallAExecute()
+        public void InstallToPathExecute()
         {
             Install(() => Path.Combine(Directory.CreateDirectory(InstallPath).FullName, "web.zip"));
         }
