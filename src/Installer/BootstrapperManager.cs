@@ -45,7 +45,7 @@ namespace Installer
             psi.Verb = "runas";
             try
             {
-                Process proc = Process.Start(psi);
+                Process.Start(psi);
                 this.Engine.Quit(0);
                 return true;
             }

@@ -6,8 +6,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization.Formatters;
 using System.Text;
 
-using System.Security.Cryptography;
-
 namespace Garvebex.API
 {
     [Serializable()]
@@ -99,8 +97,6 @@ namespace Garvebex.API
 
         public static byte[] toByteArray(Entity clss)
         {
-            Rijndael r = Rijndael.Create();
-
             using (var ms = new System.IO.MemoryStream())
             {
                 using (var zip = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Compress))
@@ -115,8 +111,6 @@ namespace Garvebex.API
 
         public static Entity toClass(byte[] arr)
         {
-            Rijndael r = Rijndael.Create();
-
             using (var ms = new System.IO.MemoryStream(arr))
             {
                 using (var zip = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Decompress))

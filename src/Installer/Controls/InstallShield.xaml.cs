@@ -35,8 +35,7 @@ namespace Installer.Controls
 
         private void _install(object sender, RoutedEventArgs e)
         {
-            var m = DataContext as MainViewModel;
-            m.InstallToPathExecute();
+            (DataContext as MainViewModel).InstallToPathExecute();
 
         }
 

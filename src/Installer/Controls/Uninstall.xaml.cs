@@ -34,8 +34,7 @@ namespace Installer.Controls
         /// </summary>
         private void _uninstall(object sender, RoutedEventArgs e)
         {
-            var m = DataContext as MainViewModel;
-            m.UninstallExecute();
+            (DataContext as MainViewModel).UninstallExecute();
 
         }
     }
