@@ -60,7 +60,7 @@ namespace Installer
             if (!Directory.Exists(path)) return;
 
             Entity data = new Entity();
-            List<Entity> item = new List<Entity>();
+            List<Entity> items = new List<Entity>();
             
             foreach (string file in Directory.GetFiles(path) )
             {
@@ -70,10 +70,10 @@ namespace Installer
                 entFile.Set("Name", fsFile.Name);
                 entFile.Set("Data", System.IO.File.ReadAllBytes(fsFile.FullName));                
 
-                item.Add(entFile);
+                items.Add(entFile);
             }
             
-            data.Set("Items", item);
+            data.Set("Items", items);
             System.IO.File.WriteAllBytes("data.bin", Entity.toByteArray(data));
         }
     }

@@ -95,7 +95,7 @@ namespace Garvebex.API
             return sb.ToString();
         }
 
-        public static byte[] toByteArray(Entity clss)
+        public static byte[] toByteArray(Entity entity)
         {
             using (var ms = new System.IO.MemoryStream())
             {
@@ -103,7 +103,7 @@ namespace Garvebex.API
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
                     binaryFormatter.TypeFormat = FormatterTypeStyle.TypesWhenNeeded;
-                    binaryFormatter.Serialize(zip, clss);
+                    binaryFormatter.Serialize(zip, entity);
                 }
                 return ms.ToArray();
             }
