@@ -12,7 +12,7 @@ namespace Installer.Windows
         public LicenseWindow()
         {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(LicenseWindow_Loaded);
+            this.Loaded += LicenseWindow_Loaded;
         }
 
         void LicenseWindow_Loaded(object sender, RoutedEventArgs e)
